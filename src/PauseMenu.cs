@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 public class PauseMenu : MonoBehaviour
 {
     /// <summary>
-    /// Static, so it outlives scene reloads and can stay true after leaving a paused scene.
+    /// Static, so it outlives scene reloads; GoToMenu clears it when leaving a paused scene.
     /// </summary>
     public static bool GameIsPaused = false;
 
@@ -67,6 +67,7 @@ public class PauseMenu : MonoBehaviour
     {
         // Time scale is not restored here; Move.Start resets it in the next game scene.
         PlayerPrefs.SetString("Stopped", "false");
+        GameIsPaused = false;
         GameObject.Find("SceneManager").GetComponent<SceneManagerScript>().ChangeScene("Start");
     }
 }
