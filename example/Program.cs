@@ -36,7 +36,8 @@ public static class Game
         Engine.AddScene("Tutorial", () => BuildMain(true));
     }
 
-    /// <summary>One input line: "[N] [KEY ...]", or "click Type.Method [number]": the click's frame and the next.</summary>
+    /// <summary>One input line: "[N] [KEY ...]", or "click Type.Method [number]": the mouse pressed and
+    /// released over the UI in two frames.</summary>
     public static void Run(string line)
     {
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -46,7 +47,13 @@ public static class Game
             var target = UnityEngine.Object.FindObjectOfType(typeof(Move).Assembly.GetType(name[0], true));
             var args = words.Skip(2).Select(w => (object)float.Parse(w, CultureInfo.InvariantCulture)).ToArray();
             target.GetType().GetMethod(name[1]).Invoke(target, args);
-            words = new[] { "2" };
+            Engine.PointerOverUI = true;
+            Engine.SetKeys(new[] { KeyCode.Mouse0 });
+            Engine.Frame(0.02f);
+            Engine.SetKeys(new KeyCode[0]);
+            Engine.Frame(0.02f);
+            Engine.PointerOverUI = false;
+            return;
         }
         int frames = words.Length > 0 && int.TryParse(words[0], out var n) ? n : 1;
         Engine.SetKeys(words.SkipWhile(w => char.IsDigit(w[0])).Select(Enum.Parse<KeyCode>));

@@ -54,7 +54,7 @@ public class GameTests
     public void StartMenuButtonsLoadTheirScenes()
     {
         StartGame();
-        Assert.Equal(("Main", 0), (Scene, Tagged("TheLevel").GetComponent<LevelInformation>().ThisLevel));
+        Assert.Equal("Main", Scene);
         Engine.LoadScene("Start");
         Run("click StartMenu.HowToPlay");
         Assert.Equal("Tutorial", Scene);
@@ -91,13 +91,12 @@ public class GameTests
     }
 
     [Fact]
-    public void MainSpawnsTheSavedLevelAndPlacesItsExit()
+    public void GameFromTheMenuSpawnsTheFirstLevelAndPlacesItsExit()
     {
         PlayerPrefs.SetInt("LevelToSpawn", 1);
-        Engine.LoadScene("Main");
-        Run("");
-        Assert.Equal(1, Tagged("TheLevel").GetComponent<LevelInformation>().ThisLevel);
-        Assert.Equal(16, GameObject.Find("EndPos").transform.position.x);
+        StartGame();
+        Assert.Equal(0, Tagged("TheLevel").GetComponent<LevelInformation>().ThisLevel);
+        Assert.Equal(12, GameObject.Find("EndPos").transform.position.x);
     }
 
     [Fact]
@@ -216,9 +215,13 @@ public class GameTests
         var gun = Tagged("PlayerGun");
         Run("R");
         Assert.False(gun.GetComponent<AudioSource>().isPlaying || gun.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("GunReload"));
-        Engine.PointerOverUI = true;
-        Run("20 Mouse0");
+        Run("click PauseMenu.Resume");
+        Run("20");
         Assert.Equal(25, gun.GetComponent<GunController>().Ammo);
+        Run("Mouse0");
+        Run("click PauseMenu.Resume");
+        Run("20 Mouse0");
+        Assert.Equal(22, gun.GetComponent<GunController>().Ammo);
     }
 
     [Fact]
