@@ -316,7 +316,6 @@ public class GameTests
     {
         StartGame();
         while (!Tagged("KillsBoth")) Run("");
-        int enemies = Enemies.Length;
         Enemies[0].transform.position = Tagged("KillsBoth").transform.position;
         Run("");
         Assert.True(GameObject.Find("EnemyDeath(Clone)"));

@@ -123,7 +123,7 @@ namespace UnityEngine
         static bool building;
         static float physicsTime;
         static HashSet<(Collider, Collider)> touching = new();
-        static List<(MonoBehaviour owner, IEnumerator routine, float[] wait)> routines = new();
+        static List<Routine> routines = new();
         static Dictionary<(Type, string), MethodInfo> methods = new();
 
         public static Vector3 MousePosition = new(400, 300, 0);
@@ -140,7 +140,6 @@ namespace UnityEngine
                 return;
             }
             foreach (var g in all.ToList()) Gone(g);
-            all.Clear();
             routines.Clear();
             touching.Clear();
             AI.NavMeshSurface.baked = false;
@@ -170,7 +169,7 @@ namespace UnityEngine
             foreach (var r in routines.ToList())
             {
                 if (!r.owner || !r.owner.gameObject.activeInHierarchy) routines.Remove(r);
-                else if ((r.wait[0] -= Time.deltaTime) <= 0) Step(r);
+                else if ((r.wait -= Time.deltaTime) <= 0) Step(r);
             }
             foreach (var part in Parts()) part.Tick();
             Send("LateUpdate");
@@ -304,16 +303,23 @@ namespace UnityEngine
 
         internal static void Run(MonoBehaviour owner, IEnumerator routine)
         {
-            var r = (owner, routine, new float[1]);
+            var r = new Routine { owner = owner, routine = routine };
             routines.Add(r);
             Step(r);
         }
 
-        static void Step((MonoBehaviour owner, IEnumerator routine, float[] wait) r)
+        class Routine
+        {
+            public MonoBehaviour owner;
+            public IEnumerator routine;
+            public float wait;
+        }
+
+        static void Step(Routine r)
         {
             try
             {
-                if (r.routine.MoveNext()) r.wait[0] = (r.routine.Current as WaitForSeconds)?.seconds ?? 0;
+                if (r.routine.MoveNext()) r.wait = (r.routine.Current as WaitForSeconds)?.seconds ?? 0;
                 else routines.Remove(r);
             }
             catch (Exception e)
