@@ -14,7 +14,7 @@ public class CameraFollow : MonoBehaviour
 
         transform.position = TempVector;
 
-        // rotation.y is a quaternion component in -1..1, not an angle, so yaw stays near 90.
-        transform.rotation = Quaternion.Euler(15, PlayerObject.transform.rotation.y + 90, 0);
+        // Turns with the player's yaw in degrees.
+        transform.rotation = Quaternion.Euler(15, PlayerObject.transform.rotation.eulerAngles.y, 0);
     }
 }

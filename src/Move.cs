@@ -96,8 +96,8 @@ public class Move : MonoBehaviour
         if (PlayerPrefs.GetString("Stopped") == "false")
         {
             // Horizontal x is always 0; turning uses the Horizontal axis instead. Gravity
-            // accumulates in y across frames.
-            MoveDirection = new Vector3(0, MoveDirection.y - Gravity / 10 * Time.deltaTime, Input.GetAxisRaw("Vertical")); // 2nd channel maps to gravity
+            // accumulates in y across frames in the air and starts again from 0 when grounded.
+            MoveDirection = new Vector3(0, (Control.isGrounded ? 0 : MoveDirection.y) - Gravity / 10 * Time.deltaTime, Input.GetAxisRaw("Vertical")); // 2nd channel maps to gravity
 
             if (Control.isGrounded && Input.GetKey(KeyCode.Space))
             {
@@ -116,15 +116,14 @@ public class Move : MonoBehaviour
 
             if (Gun != null)
             {
-                // Clicks over UI elements neither start nor stop firing.
+                // Presses over UI elements don't start firing; a release anywhere stops it.
                 if (Input.GetMouseButtonDown(0) && !UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject())
                 {
                     Gun.GetComponent<GunController>().IsFiring = true;
                     RealRotSpeed = ShootingRotSpeed;
                     RealSpeed = ShootingSpeed;
                 }
-                // Releasing over UI leaves firing on and shooting speeds in place.
-                if (Input.GetMouseButtonUp(0) && !UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject())
+                if (Input.GetMouseButtonUp(0))
                 {
                     Gun.GetComponent<GunController>().IsFiring = false;
                     RealRotSpeed = RotSpeed;

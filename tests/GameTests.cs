@@ -118,8 +118,11 @@ public class GameTests
         Assert.Equal(0, Player.position.z, 2);
         Run("Space");
         Assert.True(Player.position.y > 0);
-        Run("30");
+        Run("100");
         Assert.Equal(0, Player.position.y);
+        Player.position += new Vector3(0, 1, 0);
+        Run("");
+        Assert.True(Player.position.y > 0.9f);
     }
 
     [Fact]
@@ -129,7 +132,9 @@ public class GameTests
         Run("30 W");
         var camera = Tagged("MainCamera").transform;
         Assert.Equal((3, 0.45), (Math.Round(camera.position.x, 2), Math.Round(camera.position.y, 2)));
-        Assert.Equal((15, 90.71), (Math.Round(camera.rotation.eulerAngles.x, 2), Math.Round(camera.rotation.eulerAngles.y, 2)));
+        Assert.Equal((15, 90), (Math.Round(camera.rotation.eulerAngles.x, 2), Math.Round(camera.rotation.eulerAngles.y, 2)));
+        Run("25 D");
+        Assert.Equal(135, camera.rotation.eulerAngles.y, 1);
         Assert.Equal((3, 30), (Math.Round(GameObject.Find("Minimap Camera").transform.position.x, 2), GameObject.Find("Minimap Camera").transform.position.y));
     }
 
@@ -220,8 +225,8 @@ public class GameTests
         Assert.Equal(25, gun.GetComponent<GunController>().Ammo);
         Run("Mouse0");
         Run("click PauseMenu.Resume");
-        Run("20 Mouse0");
-        Assert.Equal(22, gun.GetComponent<GunController>().Ammo);
+        Run("20");
+        Assert.Equal(24, gun.GetComponent<GunController>().Ammo);
     }
 
     [Fact]
@@ -308,7 +313,11 @@ public class GameTests
         Assert.True(Player.GetComponent<AudioSource>().isPlaying);
         var at = Player.position;
         Run("20 W");
-        Assert.Equal(at, Player.position);
+        Run("Escape");
+        Run("");
+        Run("Escape");
+        Run("20 W");
+        Assert.Equal((at, 0f, false), (Player.position, Time.timeScale, UI.pauseMenuUI.activeSelf));
     }
 
     [Fact]
@@ -369,7 +378,7 @@ public class GameTests
         Run("10");
         Assert.Equal(0.7, Time.timeScale, 3);
         Run("20");
-        Assert.Equal(1, Time.timeScale);
+        Assert.Equal((1f, 0.02f), (Time.timeScale, Time.fixedDeltaTime));
     }
 
     [Fact]
