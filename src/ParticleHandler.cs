@@ -7,7 +7,7 @@ public class ParticleHandler : MonoBehaviour
     {
         ParticleSystem particle = GetComponent<ParticleSystem>();
         // Destroys the effect object once all its particles have finished.
-        if ((bool)particle && !particle.IsAlive())
+        if (particle && !particle.IsAlive())
         {
             Destroy(gameObject);
         }
